@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+using System.Diagnostics;
+
+namespace Dordetro.SitemapGen.Command
+{
+	/// <summary>
+	/// Summary description for OpenWebPageCommand.
+	/// </summary>
+	public class OpenWebPageCommand : ICommand
+	{
+		public OpenWebPageCommand()
+		{
+		}
+		#region ICommand Members
+
+		/// <summary>
+		/// Starts the shell on the parameter, so the default browser opens it; a non-string or null
+		/// parameter does nothing and returns null.
+		/// </summary>
+		public object Start(Constants.Command command, object parameter)
+		{
+			string url = parameter as string;
+			if (url != null)
+				Process.Start(url);
+			return null;
+		}
+
+		public object Stop()
+		{
+			return null;
+		}
+
+		#endregion
+	}
+}
