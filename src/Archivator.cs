@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Dordetro.Common.Diagnostics;
-using Dordetro.Common.Threading.BackgroundWorker;
+using System.ComponentModel;
 using ICSharpCode.SharpZipLib.GZip;
 
 namespace Dordetro.SitemapGen

@@ -95,7 +95,7 @@ namespace Dordetro.SitemapGen
             arch.Compress();
         }
 
-        private void archivator_CommpressFinished(Common.Threading.BackgroundWorker.RunWorkerCompletedEventArgs e)
+        private void archivator_CommpressFinished(System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             this.Close();
         }
@@ -103,7 +103,7 @@ namespace Dordetro.SitemapGen
         /// <summary>
         /// Progress arrives as a percentage from 0 to 100, matching the bar's default range.
         /// </summary>
-        private void archivator_ProgressChanged(Common.Threading.BackgroundWorker.ProgressChangedEventArgs e)
+        private void archivator_ProgressChanged(System.ComponentModel.ProgressChangedEventArgs e)
         {
             progressBar.Value = e.ProgressPercentage;
         }

@@ -1,10 +1,8 @@
 using System;
 using EnterpriseDT.Net.Ftp;
 using Dordetro.Common.Diagnostics;
-using Dordetro.Common.Compression;
 using System.IO;
 using System.Drawing;
-using Dordetro.Common.Net.Ftp;
 using Dordetro.SitemapGen.Data;
 
 namespace Dordetro.SitemapGen
@@ -22,7 +20,7 @@ namespace Dordetro.SitemapGen
 		private Storage _storage;
 
 		private System.Collections.ArrayList _lines = new System.Collections.ArrayList();
-		private Dordetro.Common.Threading.BackgroundWorker.BackgroundWorker _bkgWorker = new Dordetro.Common.Threading.BackgroundWorker.BackgroundWorker();
+		private System.ComponentModel.BackgroundWorker _bkgWorker = new System.ComponentModel.BackgroundWorker();
 		private Dordetro.Common.Diagnostics.LogWrapper _Log = new LogWrapper(typeof(FtpForm));
 		private string _UploadFileName = string.Empty;
 		private string remotePath = string.Empty;
@@ -52,9 +50,9 @@ namespace Dordetro.SitemapGen
 
 			_bkgWorker.WorkerReportsProgress = true;
 			_bkgWorker.WorkerSupportsCancellation = true;
-			_bkgWorker.DoWork += new Dordetro.Common.Threading.BackgroundWorker.DoWorkEventHandler(_bkgWorker_DoWork);
-			_bkgWorker.RunWorkerCompleted += new Dordetro.Common.Threading.BackgroundWorker.RunWorkerCompletedEventHandler(_bkgWorker_RunWorkerCompleted);
-			_bkgWorker.ProgressChanged += new Dordetro.Common.Threading.BackgroundWorker.ProgressChangedEventHandler(_bkgWorker_ProgressChanged);
+			_bkgWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(_bkgWorker_DoWork);
+			_bkgWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(_bkgWorker_RunWorkerCompleted);
+			_bkgWorker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(_bkgWorker_ProgressChanged);
 
 			progressBar.Visible = false;
 
@@ -116,14 +114,14 @@ namespace Dordetro.SitemapGen
 		private delegate void PrintMessageHandler(string message, Color color);
 		private void PrintMessage(string message, Color color)
 		{
-			_lines.Insert(0, new Dordetro.Common.Graphics.ColorLine(message, color));
+			_lines.Insert(0, new ColorLine(message, color));
 			string[] lines = new string[_lines.Count];
 			for (int i = 0; i < _lines.Count; i++)
-				lines [i] = ((Dordetro.Common.Graphics.ColorLine )_lines[i]).Text;
+				lines [i] = ((ColorLine )_lines[i]).Text;
 
 			this.richTxtOut.Lines = lines;
 
-			foreach(Dordetro.Common.Graphics.ColorLine line in _lines)
+			foreach(ColorLine line in _lines)
 			{
 				int idx = richTxtOut.Find(line.Text);
 				richTxtOut.Select(idx, line.Text.Length);
@@ -227,7 +225,7 @@ namespace Dordetro.SitemapGen
 
 		#region BackGroundWorker Event Handlers
 
-		private void _bkgWorker_DoWork(object sender, Dordetro.Common.Threading.BackgroundWorker.DoWorkEventArgs e)
+		private void _bkgWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
 			while (!_bkgWorker.CancellationPending && _cmdQueue.Count > 0)
 			{
@@ -235,13 +233,13 @@ namespace Dordetro.SitemapGen
 				cmd();
 			}
 		}
-		private void _bkgWorker_RunWorkerCompleted(object sender, Dordetro.Common.Threading.BackgroundWorker.RunWorkerCompletedEventArgs e)
+		private void _bkgWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
 			progressBar.Visible = false;
 			if (e.Error != null)
 				PrintMessage(e.Error.Message, Color.Red);
 		}
-		private void _bkgWorker_ProgressChanged(object sender, Dordetro.Common.Threading.BackgroundWorker.ProgressChangedEventArgs e)
+		private void _bkgWorker_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
 		}
 
@@ -260,7 +258,7 @@ namespace Dordetro.SitemapGen
 		#endregion
 		#region Achivator Event Handlers
 
-		private void archivator_CommpressFinished(Dordetro.Common.Threading.BackgroundWorker.RunWorkerCompletedEventArgs e)
+		private void archivator_CommpressFinished(System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
 			int size = (int) new FileInfo(this._UploadFileName).Length;
 			
@@ -268,7 +266,7 @@ namespace Dordetro.SitemapGen
 			_bkgWorker.RunWorkerAsync();
 		}
 
-		private void archivator_ProgressChanged(Dordetro.Common.Threading.BackgroundWorker.ProgressChangedEventArgs e)
+		private void archivator_ProgressChanged(System.ComponentModel.ProgressChangedEventArgs e)
 		{
 		}
 

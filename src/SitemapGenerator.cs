@@ -2,7 +2,6 @@ using System;
 using Dordetro.Common.Misc;
 using System.IO;
 using System.Xml;
-using Dordetro.Common.Xml;
 using Dordetro.SitemapGen.Data;
 using Dordetro.Common.Diagnostics;
 

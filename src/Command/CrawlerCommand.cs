@@ -1,9 +1,8 @@
 using Dordetro.Common.Diagnostics;
 using Dordetro.SitemapGen.Crawler;
 using Dordetro.SitemapGen.Data;
-using Dordetro.SitemapGen.Constants;
 using System.Windows.Forms;
-using Dordetro.SitemapGen.Helpers;
+using static Dordetro.SitemapGen.Helpers;
 
 namespace Dordetro.SitemapGen.Command
 {

@@ -1,5 +1,4 @@
 using Dordetro.Common.Diagnostics;
-using Dordetro.SitemapGen.Constants;
 using Dordetro.SitemapGen.Data;
 
 namespace Dordetro.SitemapGen.Command

@@ -1,4 +1,3 @@
-using Dordetro.SitemapGen.Constants;
 
 namespace Dordetro.SitemapGen.Command
 {

@@ -6,7 +6,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Dordetro.Common.Diagnostics;
 
-using Dordetro.Common.Threading.BackgroundWorker;
+using System.ComponentModel;
 
 namespace Dordetro.SitemapGen.Crawler
 {

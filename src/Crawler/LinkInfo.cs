@@ -1,6 +1,5 @@
 using System.Net;
 
-using Dordetro.Common.Threading;
 
 namespace Dordetro.SitemapGen.Crawler
 {
