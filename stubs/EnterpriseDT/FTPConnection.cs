@@ -3,7 +3,6 @@
 // command sent and reply received is handed on as CommandSent and ReplyReceived.
 using System;
 using System.IO;
-using System.Net;
 using FluentFTP;
 using FluentFTP.Exceptions;
 
@@ -50,10 +49,10 @@ namespace EnterpriseDT.Net.Ftp
 
     public class FTPConnection
     {
-        private const string COMMAND_PREFIX = "Command:";
-        private const string REPLY_PREFIX = "Response:";
+        private const string COMMAND_PREFIX = "Command: ";
+        private const string REPLY_PREFIX = "Response: ";
 
-        private Client _Client;
+        private FtpClient _Client;
         private string _ServerAddress;
         private string _UserName;
         private string _Password;
@@ -111,20 +110,24 @@ namespace EnterpriseDT.Net.Ftp
         }
 
         /// <summary>
-        /// Opens the control connection on port 21 and reads the server's greeting.
+        /// Opens the control connection on port 21 and logs in: FluentFTP's connect ends with a PWD,
+        /// which the server answers only after the login.
         /// </summary>
         public void Connect()
         {
-            _Client = new Client(_ServerAddress);
+            _Client = new FtpClient(_ServerAddress, _UserName, _Password);
             _Client.LegacyLogger = Log;
+            _Client.Config.LogDurations = false;
             _Client.Config.DataConnectionType = _ConnectMode == FTPConnectMode.PASV
                 ? FtpDataConnectionType.PASV : FtpDataConnectionType.PORT;
             _Client.Connect();
         }
 
+        /// <summary>
+        /// Connect has logged in already.
+        /// </summary>
         public void Login()
         {
-            _Client.Login(_UserName, _Password);
         }
 
         public string GetWorkingDirectory()
@@ -141,7 +144,7 @@ namespace EnterpriseDT.Net.Ftp
         {
             FtpDataType dataType = _TransferType == FTPTransferType.ASCII ? FtpDataType.ASCII : FtpDataType.Binary;
             using (FileStream input = File.OpenRead(localPath))
-            using (Stream output = _Client.OpenWrite(remoteFile, dataType))
+            using (Stream output = _Client.OpenWrite(remoteFile, dataType, false))
             {
                 byte[] buffer = new byte[4096];
                 long sent = 0;
@@ -178,28 +181,7 @@ namespace EnterpriseDT.Net.Ftp
             if (message.StartsWith(COMMAND_PREFIX) && CommandSent != null)
                 CommandSent(this, new FTPMessageEventArgs(message.Substring(COMMAND_PREFIX.Length).Trim()));
             else if (message.StartsWith(REPLY_PREFIX) && ReplyReceived != null)
-                ReplyReceived(this, new FTPMessageEventArgs(message.Substring(REPLY_PREFIX.Length).Trim()));
-        }
-
-        /// <summary>
-        /// Leaves the login out of Connect, so that Login sends it.
-        /// </summary>
-        private class Client : FtpClient
-        {
-            public Client(string host)
-                : base(host)
-            {
-            }
-
-            protected override void Authenticate()
-            {
-            }
-
-            public void Login(string userName, string password)
-            {
-                Credentials = new NetworkCredential(userName, password);
-                base.Authenticate();
-            }
+                ReplyReceived(this, new FTPMessageEventArgs(message.Replace("\n" + REPLY_PREFIX, "\n").Substring(REPLY_PREFIX.Length).Trim()));
         }
     }
 }
