@@ -20,7 +20,10 @@ namespace Dordetro.SitemapGen.Command
 		public object Start(Constants.Command command, object parameter)
 		{
 			string url = parameter as string;
-			if (url != null)
+			// Mono's shell execute does not hand a URL on to xdg-open, so on Unix it is called here.
+			if (url != null && System.Environment.OSVersion.Platform == System.PlatformID.Unix)
+				Process.Start("xdg-open", url);
+			else if (url != null)
 				Process.Start(url);
 			return null;
 		}
