@@ -34,16 +34,52 @@ namespace Dordetro.SitemapGen.Tests
             return storage.SitemapItems.Cast<SitemapItem>().Select(i => i.Url);
         }
 
-        [Fact]
-        public void CrawlFindsTheSitesHtmlPagesWithTheirDatesButNoOtherFilesOrSites()
+        private static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Serves the pages on 127.0.0.1 and localhost.
+        /// </summary>
+        private static HttpListener ServeSite(int port, Dictionary<string, string> pages, DateTime lastModified)
+        {
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Prefixes.Add("http://localhost:" + port + "/");
+            server.Start();
+            new Thread(delegate()
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = server.GetContext(); }
+                    catch (Exception) { return; }
+                    string path = context.Request.Url.AbsolutePath;
+                    byte[] body = Encoding.UTF8.GetBytes(pages.ContainsKey(path) ? pages[path] : "");
+                    context.Response.StatusCode = pages.ContainsKey(path) ? 200 : 404;
+                    context.Response.ContentType = path.EndsWith(".txt") ? "text/plain" : "text/html; charset=utf-8";
+                    context.Response.Headers.Add("Last-Modified", lastModified.ToString("R"));
+                    if (context.Request.HttpMethod != "HEAD")
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }).Start();
+            return server;
+        }
+
+        [Fact]
+        public void CrawlFindsTheSitesHtmlPagesWithTheirDatesButNoOtherFilesOrSites()
+        {
+            int port = FreePort();
+            string site = "http://127.0.0.1:" + port;
             Dictionary<string, string> pages = new Dictionary<string, string>
             {
-                { "/index.html", "<a href=\"a.html\">a</a> <a href='notes.txt'>notes</a> <A HREF=\"http://localhost:" + port + "/off.html\">off</A>" },
+                { "/index.html", "<a href=\"a.html\">a</a> <a href='notes.txt'>notes</a> <a href='ftp://127.0.0.1/notes.txt'>ftp</a> <A HREF=\"http://localhost:" + port + "/off.html\">off</A>" },
                 { "/a.html", "<a href=\"index.html\">home</a>\n<a href=\"sub/c.html\">c</a>" },
                 { "/sub/c.html", "<p>c</p>" },
                 { "/notes.txt", "notes" },
@@ -51,30 +87,9 @@ namespace Dordetro.SitemapGen.Tests
             };
             DateTime lastModified = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
 
-            using (HttpListener server = new HttpListener())
+            using (ServeSite(port, pages, lastModified))
             {
-                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                server.Prefixes.Add("http://localhost:" + port + "/");
-                server.Start();
-                new Thread(delegate()
-                {
-                    while (server.IsListening)
-                    {
-                        HttpListenerContext context;
-                        try { context = server.GetContext(); }
-                        catch (Exception) { return; }
-                        string path = context.Request.Url.AbsolutePath;
-                        byte[] body = Encoding.UTF8.GetBytes(pages.ContainsKey(path) ? pages[path] : "");
-                        context.Response.StatusCode = pages.ContainsKey(path) ? 200 : 404;
-                        context.Response.ContentType = path.EndsWith(".txt") ? "text/plain" : "text/html; charset=utf-8";
-                        context.Response.Headers.Add("Last-Modified", lastModified.ToString("R"));
-                        if (context.Request.HttpMethod != "HEAD")
-                            context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }).Start();
-
-                Crawler.Crawler crawler = new Crawler.Crawler("http://127.0.0.1:" + port + "/index.html", true);
+                Crawler.Crawler crawler = new Crawler.Crawler(site + "/index.html", true);
                 List<Crawler.PageRetrivedEventArgs> found = new List<Crawler.PageRetrivedEventArgs>();
                 ManualResetEvent finished = new ManualResetEvent(false);
                 crawler.PageRetrived += delegate(object sender, Crawler.PageRetrivedEventArgs args) { found.Add(args); };
@@ -82,9 +97,39 @@ namespace Dordetro.SitemapGen.Tests
                 crawler.Start();
                 Assert.True(Until(() => finished.WaitOne(0)));
 
-                string site = "http://127.0.0.1:" + port;
                 Assert.Equal(new[] { site + "/a.html", site + "/index.html", site + "/sub/c.html" }, found.Select(p => p.PageAddress).OrderBy(u => u));
                 Assert.All(found, p => Assert.Equal(lastModified, p.LastModified.ToUniversalTime()));
+            }
+        }
+
+        [Fact]
+        public void CrawlerCommandAddsNewPagesOnTheGridsThreadWhileItReadsTheList()
+        {
+            Dictionary<string, string> pages = new Dictionary<string, string>
+            {
+                { "/index.html", "<a href=\"a.html\">a</a>" },
+                { "/a.html", "<p>a</p>" },
+            };
+            int port = FreePort();
+            string site = "http://127.0.0.1:" + port;
+            Storage storage = NewStorage(site + "/index.html");
+            bool finished = false;
+
+            using (ServeSite(port, pages, DateTime.UtcNow))
+            using (CrawlerForm form = new CrawlerForm(storage))
+            {
+                form.Show();
+                Proccessor.Instance.Start(Constants.Command.StartCrawler,
+                    new object[] { storage, form, new Helpers.ActionHandler(delegate { finished = true; }) });
+                // The crawl goes on while the list is read here, as the grid reads it.
+                foreach (SitemapItem item in storage.SitemapItems)
+                    Thread.Sleep(2000);
+
+                Assert.True(Until(() => finished));
+                Form info = null;
+                Assert.True(Until(() => (info = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Info")) != null));
+                info.Invoke(new MethodInvoker(info.Close));
+                Assert.Equal(new[] { site + "/index.html", site + "/a.html" }, Urls(storage));
             }
         }
 

@@ -18,6 +18,7 @@ namespace Dordetro.SitemapGen.Command
         private ActionHandler _DataChanged;
         private ActionHandler _CrawlerFinished;
         private Storage _storage;
+        private CrawlerForm _form;
         private string baseUrl;
 
         public CrawlerCommand()
@@ -35,6 +36,7 @@ namespace Dordetro.SitemapGen.Command
                 //fist item is base url 
                 baseUrl = ((SitemapItem)_storage.SitemapItems[0]).Url;
                 CrawlerForm form = (CrawlerForm)param[1];
+                _form = form;
                 _CrawlerFinished = (ActionHandler)param[2];
                 // Page events arrive on the worker thread, so the grid is refreshed through the
                 // form's thread-safe wrapper.
@@ -70,6 +72,13 @@ namespace Dordetro.SitemapGen.Command
 
         private void _crawler_PageRetrived(object sender, PageRetrivedEventArgs args)
         {
+            // The grid and the link commands use the list on the UI thread, so the page is checked
+            // and added there too.
+            if (_form.InvokeRequired)
+            {
+                _form.Invoke(new Crawler.Crawler.PageRetrivedEventHandler(_crawler_PageRetrived), new object[] { sender, args });
+                return;
+            }
             SitemapItem searchObj = new SitemapItem();
             searchObj.Url = args.PageAddress;
             // Duplicate check relies on SitemapItem equality, so a search item carrying only Url

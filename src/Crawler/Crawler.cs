@@ -125,6 +125,11 @@ namespace Dordetro.SitemapGen.Crawler
                 // Perhaps the protocol is not HTTP/HTTPS. Set status to negative one.
                 status = (HttpStatusCode)(-1);
             }
+            catch (InvalidCastException)
+            {
+                // An ftp or file link gives a request that is not HTTP.
+                status = (HttpStatusCode)(-1);
+            }
             finally
             {
                 // Free system resources.
