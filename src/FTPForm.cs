@@ -163,11 +163,11 @@ namespace Dordetro.SitemapGen
 		{
 			string wd = _ftpConnection.GetWorkingDirectory();
 			
-			wd = wd + _storage.FtpItem.Directory;
+			wd = wd.TrimEnd('/') + "/" + _storage.FtpItem.Directory;
 			
 			_ftpConnection.ChangeWorkingDirectory(wd);
 
-			remotePath = Path.Combine(wd, _storage.FtpItem.FileName);
+			remotePath = wd.TrimEnd('/') + "/" + _storage.FtpItem.FileName;
 		}
 		private void FtpUpload()
 		{
