@@ -14,9 +14,9 @@ namespace Dordetro.SitemapGen
 		public delegate void ActionHandler();
 
         /// <summary>
-        /// Gives ten values from "0.0" to "0.9" in steps of 0.1; "1.0" is never produced.
+        /// Gives eleven values from "0.0" to "1.0" in steps of 0.1.
         /// </summary>
-        private const int PRIORITIES_COUNT = 10;
+        private const int PRIORITIES_COUNT = 11;
 
         public static string[] CreatePrioritiesValues() 
         {
