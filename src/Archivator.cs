@@ -114,31 +114,37 @@ namespace Dordetro.SitemapGen
         private void _bkgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             FileStream fs = File.OpenRead(this.InFileName);
-            // The cast limits input to files under 2 GB.
-            int filelength = (int)fs.Length;
-            // Reads in about tenths so progress steps by ten. Example: 95 bytes gives a 10 byte
-            // buffer, ten reads, reports 0 to 90 then 100.
-            int buffsize = filelength < 10 ? 10 : filelength / 10 + 1;
-            Stream outFile = new GZipOutputStream(File.Create(this.OutFileName));
-
-            byte[] buffer = new byte[buffsize];
-            for (int pos = 0; ; pos++)
+            Stream outFile = null;
+            try
             {
-                int n = fs.Read(buffer, 0, buffer.Length);
-                // End of input reports 100 once before leaving the loop.
-                if (n <= 0)
+                // The cast limits input to files under 2 GB.
+                int filelength = (int)fs.Length;
+                // Reads in about tenths so progress steps by ten. Example: 95 bytes gives a 10 byte
+                // buffer, ten reads, reports 0 to 90 then 100.
+                int buffsize = filelength < 10 ? 10 : filelength / 10 + 1;
+                outFile = new GZipOutputStream(File.Create(this.OutFileName));
+
+                byte[] buffer = new byte[buffsize];
+                for (int pos = 0; ; pos++)
                 {
-                    this._bkgWorker.ReportProgress(100);
-                    break;
+                    int n = fs.Read(buffer, 0, buffer.Length);
+                    // End of input reports 100 once before leaving the loop.
+                    if (n <= 0)
+                    {
+                        this._bkgWorker.ReportProgress(100);
+                        break;
+                    }
+
+                    outFile.Write(buffer, 0, n);
+                    this._bkgWorker.ReportProgress(pos * 10);
                 }
-
-                outFile.Write(buffer, 0, n);
-                this._bkgWorker.ReportProgress(pos * 10);
             }
-
-            // Ending the compression and closing all the files
-            outFile.Close();
-            fs.Close();
+            finally
+            {
+                // Closing all the files and ending the compression, also after a read or write error
+                fs.Close();
+                if (outFile != null) outFile.Close();
+            }
         }
 
         private void _bkgWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
