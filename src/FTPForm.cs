@@ -23,6 +23,7 @@ namespace Dordetro.SitemapGen
 		private System.ComponentModel.BackgroundWorker _bkgWorker = new System.ComponentModel.BackgroundWorker();
 		private Dordetro.Common.Diagnostics.LogWrapper _Log = new LogWrapper(typeof(FtpForm));
 		private string _UploadFileName = string.Empty;
+		private string _TempFileName = string.Empty;
 		private string remotePath = string.Empty;
 
 		private System.Collections.Queue _cmdQueue = new System.Collections.Queue();
@@ -190,7 +191,7 @@ namespace Dordetro.SitemapGen
 		}
 		private void PrepareFileForUpload()
 		{
-			string tempFile = Path.GetTempFileName();
+			string tempFile = _TempFileName = Path.GetTempFileName();
 			
 			SitemapGenerator sgen = new SitemapGenerator(tempFile, _storage);
 			sgen.Save();
@@ -227,15 +228,25 @@ namespace Dordetro.SitemapGen
 
 		private void _bkgWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
-			while (!_bkgWorker.CancellationPending && _cmdQueue.Count > 0)
+			try
 			{
-				CommandHandler cmd = (CommandHandler )_cmdQueue.Dequeue();
-				cmd();
+				while (!_bkgWorker.CancellationPending && _cmdQueue.Count > 0)
+				{
+					CommandHandler cmd = (CommandHandler )_cmdQueue.Dequeue();
+					cmd();
+				}
+			}
+			finally
+			{
+				// Also after a failed command, so the control connection does not stay open
+				FtpDisconnect();
 			}
 		}
 		private void _bkgWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
 			progressBar.Visible = false;
+			File.Delete(_TempFileName);
+			File.Delete(_UploadFileName);
 			if (e.Error != null)
 				PrintMessage(e.Error.Message, Color.Red);
 		}
