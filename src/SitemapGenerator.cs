@@ -27,27 +27,33 @@ namespace Dordetro.SitemapGen
 		public void Save()
 		{
 			XmlTextWriter xtw = new XmlTextWriter(_FileName, System.Text.Encoding.UTF8);
-			xtw.Formatting = Formatting.Indented;
-
-			xtw.WriteStartDocument();
-			xtw.WriteComment("Created by Dordetro.com Sitemap Generator");
-			xtw.WriteStartElement("urlset");
-			
-			xtw.WriteAttributeString("xmlns", null, null, "http://www.google.com/schemas/sitemap/0.84");
-
-
-			foreach (SitemapItem sitemap in _storage.SitemapItems)
+			try
 			{
-				xtw.WriteStartElement("url");
-				xtw.WriteElementString(@"loc", sitemap.Url);
-				xtw.WriteElementString(@"lastmod", sitemap.LastModifcation.ToString("yyyy-MM-dd"));
-				xtw.WriteElementString(@"changefreq", sitemap.ChangeFrequency);
-				xtw.WriteElementString(@"priority", sitemap.Priority);
+				xtw.Formatting = Formatting.Indented;
+
+				xtw.WriteStartDocument();
+				xtw.WriteComment("Created by Dordetro.com Sitemap Generator");
+				xtw.WriteStartElement("urlset");
+			
+				xtw.WriteAttributeString("xmlns", null, null, "http://www.google.com/schemas/sitemap/0.84");
+
+
+				foreach (SitemapItem sitemap in _storage.SitemapItems)
+				{
+					xtw.WriteStartElement("url");
+					xtw.WriteElementString(@"loc", sitemap.Url);
+					xtw.WriteElementString(@"lastmod", sitemap.LastModifcation.ToString("yyyy-MM-dd"));
+					xtw.WriteElementString(@"changefreq", sitemap.ChangeFrequency);
+					xtw.WriteElementString(@"priority", sitemap.Priority);
+					xtw.WriteEndElement();
+				}
 				xtw.WriteEndElement();
+				xtw.Flush();
 			}
-			xtw.WriteEndElement();
-			xtw.Flush();
-			xtw.Close();
+			finally
+			{
+				xtw.Close();
+			}
 
 			if (_Log.IsInfoEnabled)
 			{
