@@ -15,6 +15,7 @@ namespace Dordetro.SitemapGen.Command
         {
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog();
+            aboutForm.Dispose();
             return null;
         }
 
