@@ -221,7 +221,7 @@ namespace Dordetro.SitemapGen
                 {
                     col.Caption = "Last Modifcation";
                     col.DisplayFormat.FormatType = DevExpress.Utils.FormatType.DateTime;
-                    col.DisplayFormat.FormatString = "yyyy-MM-dd";
+                    col.DisplayFormat.FormatString = Constants.DATE_TIME_FORMAT;
 
                     // The footer count hangs on this column, giving the total number of links.
                     col.SummaryItem.SummaryType = SummaryItemType.Count;

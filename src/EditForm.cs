@@ -56,7 +56,7 @@ namespace Dordetro.SitemapGen
 		private void PrepareFormForAdd()
 		{
 			userControlSitemap.DateTimePickerLastModification.Value = DateTime.Now;
-			userControlSitemap.ComboPriority.SelectedItem = "0.5";
+			userControlSitemap.ComboPriority.SelectedItem = Constants.DEFAULT_PRIORITY;
 			userControlSitemap.ComboChangeFrequency.SelectedItem = Constants.DEFAULT_CHANGE_FREQ;
 		}
 

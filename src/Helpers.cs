@@ -41,7 +41,7 @@ namespace Dordetro.SitemapGen
             // 1.0.4.0
             string[] values = version.Split('.');
             if (values.Length == 4)
-                version = string.Format("{0}.{1}.{2}.{3}", values[0], values[1], values[2], values[3]);
+                version = string.Format(Constants.VERSION_FORMAT, values[0], values[1], values[2], values[3]);
 
             return version;
         }

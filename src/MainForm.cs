@@ -50,7 +50,7 @@ namespace Dordetro.SitemapGen
         /// The settings file sits in the per-user application data folder, so each Windows user
         /// keeps separate settings.
         /// </summary>
-        private string _StorageFileName = Path.Combine(Application.UserAppDataPath, "SitemapGen.data");
+        private string _StorageFileName = Path.Combine(Application.UserAppDataPath, Constants.STORAGE_FILENAME);
         private LogWrapper _Log = new LogWrapper(typeof(MainForm));
         private ControlValidator _validator = ControlValidator.Instance;
         private Dordetro.SitemapGen.Data.Storage _storage = null;
@@ -99,12 +99,12 @@ namespace Dordetro.SitemapGen
         private void InitMenus()
         {
             string controlName = "";
-            controlName = _globalizator.GetString("menuLinks");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS);
             menuItemLinks.Text = controlName;
-            controlName = _globalizator.GetString("menuFile");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE);
 
             menuItemFile.Text = controlName;
-            controlName = _globalizator.GetString("menuHelp");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_HELP);
             menuItemHelp.Text = controlName;
 
             TagItem tag = null;
@@ -112,29 +112,29 @@ namespace Dordetro.SitemapGen
 
             #region Help menu
             tag = new TagItem(Constants.Command.OpenWebPage, "http://www.sitemap-tool.example/SitemapGenerator");
-            controlName = _globalizator.GetString("menuHelpWebPage");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_HELP_WEB);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemHelp.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.ShowAbout, this);
-            controlName = _globalizator.GetString("menuHelpAbout");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_HELP_ABOUT);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemHelp.MenuItems.Add(menuItem);
             #endregion
             #region File menu
             tag = new TagItem(Constants.Command.Save, null);
-            controlName = _globalizator.GetString("menuFileSave");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE_SAVE);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemFile.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.StartFtpUpload, null);
-            controlName = _globalizator.GetString("menuFileUpload");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE_UPLOAD);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemFile.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.Exit, null);
-            controlName = _globalizator.GetString("menuFileExit");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE_EXIT);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemFile.MenuItems.Add(menuItem);
@@ -142,34 +142,34 @@ namespace Dordetro.SitemapGen
             #region Crawler menu
             InitStartCrawlerMenuItem();
             tag = new TagItem(Constants.Command.StopCrawler, null);
-            controlName = _globalizator.GetString("menuLinksStop");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_STOP);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
             // Stop is disabled until a crawl starts; OnStartCrawler and OnStopCrawler toggle it.
             menuItem.Enabled = false;
             tag = new TagItem(Constants.Command.ClearLinks, null);
-            controlName = _globalizator.GetString("menuLinksClear");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_CLEAR);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.ViewLink, null);
-            controlName = _globalizator.GetString("menuLinksView");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_VIEW);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.AddLink, null);
-            controlName = _globalizator.GetString("menuLinksAdd");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_ADD);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.EditLink, null);
-            controlName = _globalizator.GetString("menuLinksEdit");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_EDIT);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
             tag = new TagItem(Constants.Command.DeleteLink, null);
-            controlName = _globalizator.GetString("menuLinksDelete");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_DELETE);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
@@ -185,7 +185,7 @@ namespace Dordetro.SitemapGen
             TagedMenuItem menuItem = null;
 
             tag = new TagItem(Constants.Command.StartCrawler, null);
-            string controlName = _globalizator.GetString("menuLinksStart");
+            string controlName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_START);
             menuItem = new TagedMenuItem(tag, controlName);
             menuItem.Click += new System.EventHandler(this.menuItem_Click);
             this.menuItemLinks.MenuItems.Add(menuItem);
@@ -560,12 +560,12 @@ namespace Dordetro.SitemapGen
 
         private void ReloadFtpSettings()
         {
-            string controlName = _globalizator.GetString("menuFileSave");
+            string controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE_SAVE);
             // Menu items are found by their localized caption, so this must run after InitMenus
             // has added them. If the Save or Upload caption changes, the lookup no longer finds
             // the item.
             MenuItem saveMenuItem = FormUtils.GetMenuItem(controlName, menuItemFile);
-            controlName = _globalizator.GetString("menuFileUpload");
+            controlName = _globalizator.GetString(Constants.RES_KEY_MENU_FILE_UPLOAD);
             MenuItem uploadMenuItem = FormUtils.GetMenuItem(controlName, menuItemFile);
             // FTP and local save are mutually exclusive. Enabling FTP disables Save and enables
             // Upload, and disabling it does the opposite.
@@ -585,7 +585,7 @@ namespace Dordetro.SitemapGen
 
         private void OnStartCrawler()
         {
-            string menuTipName = _globalizator.GetString("menuLinksStop");
+            string menuTipName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_STOP);
 
             // Matching is by localized caption. While crawling, only the Stop item stays enabled,
             // and the File menu and Main tab are locked so settings cannot change mid-crawl.
@@ -601,7 +601,7 @@ namespace Dordetro.SitemapGen
 
         private void OnStopCrawler()
         {
-            string menuTipName = _globalizator.GetString("menuLinksStop");
+            string menuTipName = _globalizator.GetString(Constants.RES_KEY_MENU_LINKS_STOP);
 
             // This is the reverse of OnStartCrawler. It is also passed to the crawler as a
             // callback, so the menus are restored when a crawl ends without the Stop item being

@@ -42,7 +42,7 @@ namespace Dordetro.SitemapGen
 				{
 					xtw.WriteStartElement("url");
 					xtw.WriteElementString(@"loc", sitemap.Url);
-					xtw.WriteElementString(@"lastmod", sitemap.LastModifcation.ToString("yyyy-MM-dd"));
+					xtw.WriteElementString(@"lastmod", sitemap.LastModifcation.ToString(Constants.DATE_TIME_FORMAT));
 					xtw.WriteElementString(@"changefreq", sitemap.ChangeFrequency);
 					xtw.WriteElementString(@"priority", sitemap.Priority);
 					xtw.WriteEndElement();

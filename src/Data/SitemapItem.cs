@@ -11,7 +11,7 @@ namespace Dordetro.SitemapGen.Data
         /// <summary>
         /// Priority is kept as text; the default is "0.5".
         /// </summary>
-        private string _Priority = "0.5";
+        private string _Priority = Constants.DEFAULT_PRIORITY;
         private string _ChangeFrequency = Constants.DEFAULT_CHANGE_FREQ;
         /// <summary>
         /// New items default to the time of creation.
