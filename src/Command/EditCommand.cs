@@ -22,7 +22,7 @@ namespace Dordetro.SitemapGen.Command
         public object Start(Constants.Command command, object parameter)
         {
             object[] param = (object[])parameter;
-            Storage compactStorage = param[0] as Storage;
+            Storage storage = param[0] as Storage;
             string[] selUrls = (string[])(param[1]);
             CrawlerForm form = (CrawlerForm)param[2];
             string msg = string.Empty;
@@ -38,7 +38,7 @@ namespace Dordetro.SitemapGen.Command
             // whole command.
             if(command == Constants.Command.DeleteLink || command == Constants.Command.EditLink)
             {
-                string baseUrl = ((SitemapItem)compactStorage.SitemapItems[0]).Url;
+                string baseUrl = ((SitemapItem)storage.SitemapItems[0]).Url;
                 foreach (string url in selUrls)
                 {
                     if (url == baseUrl)
@@ -58,7 +58,7 @@ namespace Dordetro.SitemapGen.Command
                     if (selUrls.Length > 1) msg = "You can't view multiple items simultaneously";
                     break;
                 case Constants.Command.DeleteLink:
-                    this.DeleteLinks(compactStorage, selUrls);
+                    this.DeleteLinks(storage, selUrls);
                     break;
                 case Constants.Command.EditLink:
                     if (selUrls.Length > 1) msg = "You can't edit multiple items simultaneously";
@@ -70,7 +70,7 @@ namespace Dordetro.SitemapGen.Command
             if (command == Constants.Command.DeleteLink)
                 form.SafeRefreshData();
             else if (msg == string.Empty)
-                this.ShowEditForm(command, compactStorage, selUrls);
+                this.ShowEditForm(command, storage, selUrls);
             else
                 this.ShowMessage("Warning", msg);
             form.SafeRefreshData();

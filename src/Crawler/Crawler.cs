@@ -221,8 +221,8 @@ namespace Dordetro.SitemapGen.Crawler
             string propExp = string.Format(CultureInfo.InvariantCulture, "{0} *= *([^ >])*", attribute);
             // Ignore line breaks and tabs in page body.
             pageBody = Regex.Replace(pageBody, @"(\n|\r|\t)", " ");
-            MatchCollection links1 = Regex.Matches(pageBody, anchorExp, RegexOptions.IgnoreCase);
-            foreach (Match m in links1)
+            MatchCollection tagMatches = Regex.Matches(pageBody, anchorExp, RegexOptions.IgnoreCase);
+            foreach (Match m in tagMatches)
                 {
                     if (m.Groups[0].Success)
                     {
