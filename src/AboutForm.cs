@@ -19,7 +19,7 @@ namespace Dordetro.SitemapGen
             // The About text is an embedded resource template; the productversion and productname
             // placeholders are filled in before display, so renaming the resource or the variables
             // breaks the dialog.
-            string aboutContent = Dordetro.Common.IO.Resource.ReadFileFromResource("Dordetro.SitemapGen.AboutDialogContent.txt", base.GetType().Assembly);
+            string aboutContent = Dordetro.Common.IO.Resource.ReadFileFromResource("Dordetro.SitemapGen.AboutDialogContent.txt", GetType().Assembly);
             Dordetro.Common.Text.TemplateParser parser = new Dordetro.Common.Text.TemplateParser();
             parser.SetTemplate(aboutContent);
             parser.SetVariable("productversion", Helpers.GetVersionString());

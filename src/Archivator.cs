@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Dordetro.Common.Diagnostics;
 using System.ComponentModel;
 using ICSharpCode.SharpZipLib.GZip;

@@ -297,16 +297,14 @@ namespace Dordetro.SitemapGen
 			switch(_SelectedCommand)
 			{
 				case Constants.Command.AddLink:
-					bool isAddValid = userControlSitemap.ValidateControlData();
-					if (isAddValid)
+					if (userControlSitemap.ValidateControlData())
 					{
 						AddLink();
 					}
 					break;
 				
 				case Constants.Command.EditLink:
-					bool isEditValid = userControlSitemap.ValidateControlData();
-					if (isEditValid)
+					if (userControlSitemap.ValidateControlData())
 					{
 						EditLink();
 					}

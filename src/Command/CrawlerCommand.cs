@@ -35,12 +35,11 @@ namespace Dordetro.SitemapGen.Command
             {
                 //fist item is base url 
                 baseUrl = ((SitemapItem)_storage.SitemapItems[0]).Url;
-                CrawlerForm form = (CrawlerForm)param[1];
-                _form = form;
+                _form = (CrawlerForm)param[1];
                 _CrawlerFinished = (ActionHandler)param[2];
                 // Page events arrive on the worker thread, so the grid is refreshed through the
                 // form's thread-safe wrapper.
-                _DataChanged = new ActionHandler(form.SafeRefreshData);
+                _DataChanged = new ActionHandler(_form.SafeRefreshData);
 
                 _crawler = new Crawler.Crawler(baseUrl, false);
                 _crawler.CrawlFinishedEvent += new System.EventHandler(_crawler_CrawlFinishedEvent);

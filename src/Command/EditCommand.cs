@@ -89,8 +89,7 @@ namespace Dordetro.SitemapGen.Command
 
         private DialogResult ShowMessage(string title, string text)
         {
-            DialogResult ret = MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return ret;
+            return MessageBox.Show(text, title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         private void ShowEditForm(Constants.Command command, Storage storage, string[] selUrls)
